@@ -220,6 +220,13 @@ public class CameraFollow : MonoBehaviour {
 		traverseDestination = 0;
 	}
 
+	// traverses back to the menu and opens the leaderboards
+	public void GoToHighScores()
+	{
+		GoToMenu ();
+		Social.ShowLeaderboardUI ();
+	}
+
 	public void ToggleVentCamera()
 	{
 		inVent = !inVent;

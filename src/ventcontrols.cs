@@ -25,10 +25,11 @@ public class ventcontrols : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// One-shot: stores the entry height and snaps the player to x 0, half a unit up.
+	/// One-shot: stores the player's collider and the entry height and snaps the player to x 0, half a unit up.
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D other) {
 		if (other.tag == "Player" && !entered) {
+			otherCollider = other;
 			enterHeight  = blobbody.transform.position.y;	
 			blobbody.transform.position = new Vector3 (0, blobbody.transform.position.y+.5f, blobbody.transform.position.z);
 			entered = true;
