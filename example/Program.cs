@@ -34,6 +34,7 @@ public static class Host
 				Environment.SetEnvironmentVariable("NTP_SERVER", "127.0.0.1:" + Ntp.NtpServer.Start());
 		}
 		Engine.Load("Loader");
+		Engine.Frame();
 	}
 
 	static GameObject Obj(string name, GameObject parent, params Type[] components)
@@ -174,8 +175,8 @@ public static class Host
 		m.slowMotionResetRampUpFactor = 0.01f;
 		var events = gm.C<SpecialEventManager>();
 		events.chanceFactor = 2;
-		events.eventMinDuration = 2;
-		events.eventMaxDuration = 4;
+		events.eventMinDuration = 4;
+		events.eventMaxDuration = 7;
 		gm.C<ScoreManager>().coinHolder = (GameObject)Resources.Load("Coins/CoinHolder");
 		gm.C<ScoreManager>().blingEffect = (GameObject)Resources.Load("Effects/Bling");
 
@@ -298,7 +299,7 @@ public static class Host
 	}
 
 	/// <summary>The object at a hierarchy path from a root object, active or not.</summary>
-	static GameObject Find(string path)
+	public static GameObject Find(string path)
 	{
 		string rootName = path.Split('/')[0];
 		GameObject root = Engine.roots.FirstOrDefault(g => g.name == rootName);

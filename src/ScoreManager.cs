@@ -18,7 +18,7 @@ public class ScoreManager : MonoBehaviour {
 	private List<CoinSpawnScript> specialCoins = new List<CoinSpawnScript> ();
 	private GameObject blob;
 
-	void Start () {
+	void Awake () {
 		blob = GameObject.FindGameObjectWithTag ("Player");
 		startHeight = blob.transform.position.y;
 	}

@@ -208,11 +208,13 @@ namespace UnityEngine
 		/// <summary>Clears the scene and the engine's state, for a fresh start in the same process.</summary>
 		public static void Reset()
 		{
-			roots.Clear(); kept.Clear(); destroyQueue.Clear(); coroutines.Clear(); clipEvents.Clear(); touching.Clear();
+			foreach (GameObject g in roots.ToList()) Kill(g);
+			kept.Clear(); destroyQueue.Clear(); coroutines.Clear(); clipEvents.Clear(); touching.Clear();
 			sceneToLoad = null;
 			Time.timeScale = 1;
 			Application.quit = false;
 			PlayerPrefs.DeleteAll();
+			SocialPlatforms.Leaderboards.scores.Clear();
 		}
 	}
 }
