@@ -18,6 +18,7 @@ public class RunTests : GameTest
 		Assert.Contains("music Blobgame", shown);
 		Assert.False(Manager.gameStarted);
 		Assert.Equal(0, Get<Rigidbody2D>("fluid").velocity.y);
+		Get<SpecialEventManager>("Gamemanager").chanceFactor = 0; // no vent event between the blocks
 		Do("press Jump", "frames 300");
 		Assert.True(Manager.gameStarted);
 		Assert.True(Get<Rigidbody2D>("fluid").velocity.y > 0);
