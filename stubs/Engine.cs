@@ -77,7 +77,9 @@ namespace UnityEngine
 		internal static bool Call(object target, string name, object arg, bool hasArg = false)
 		{
 			MethodInfo m = hasArg ? Find(target.GetType(), name, true) : null;
-			if (m != null && arg != null && !m.GetParameters()[0].ParameterType.IsInstanceOfType(arg)) m = null;
+			Type wanted = m?.GetParameters()[0].ParameterType;
+			if (m != null && wanted.IsPrimitive && arg is IConvertible && !(arg is string)) arg = Convert.ChangeType(arg, wanted);
+			if (m != null && arg != null && !wanted.IsInstanceOfType(arg)) m = null;
 			object[] args = m != null ? new[] { arg } : null;
 			m ??= Find(target.GetType(), name, false);
 			if (m == null) return false;
