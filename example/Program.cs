@@ -277,13 +277,13 @@ public static class Host
 					break;
 			}
 		}
-		catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException)
-		{
-			Console.WriteLine(e.Message);
-		}
 		catch (ArgumentOutOfRangeException)
 		{
 			Console.WriteLine("missing argument: " + line);
+		}
+		catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidOperationException)
+		{
+			Console.WriteLine(e.Message);
 		}
 	}
 
