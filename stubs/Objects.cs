@@ -21,16 +21,13 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object => (T)(Object)Engine.Clone((GameObject)(Object)original);
 
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			GameObject copy = Engine.Clone((GameObject)(Object)original, position);
-			return (T)(Object)copy;
-		}
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
+			(T)(Object)Engine.Clone((GameObject)(Object)original, position);
 
 		/// <summary>Takes effect at the end of the frame.</summary>
 		public static void Destroy(Object obj) => Engine.destroyQueue.Add(obj);
 
-		public static void DontDestroyOnLoad(Object obj) => Engine.kept.Add(((obj as Component)?.gameObject ?? (GameObject)obj).transform.root.gameObject);
+		public static void DontDestroyOnLoad(Object obj) => Engine.kept.Add(((GameObject)obj).transform.root.gameObject);
 	}
 
 	public class GameObject : Object
