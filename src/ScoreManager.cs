@@ -109,8 +109,9 @@ public class ScoreManager : MonoBehaviour {
 		Social.ReportScore (score, isDaily ? "YOUR_DAILY_LEADERBOARD_ID" : "YOUR_NORMAL_LEADERBOARD_ID", success => {});
 		Transform GUI = GameObject.Find ("GUI").transform;
 		if (isDaily) {
-			GUI.Find ("DailyScreen").gameObject.BroadcastMessage ("SetScore", score);
-			GUI.Find ("DailyScreen").gameObject.BroadcastMessage ("Trigger");
+			GameObject dailyScreen = GUI.Find ("DailyScreen").gameObject;
+			dailyScreen.BroadcastMessage ("SetScore", score);
+			dailyScreen.BroadcastMessage ("Trigger");
 		} else {
 			GUI.Find ("LossPopup").gameObject.SetActive (true);
 			GUI.Find ("LossPopup/Score").GetComponent<Text> ().text = "" + score;
