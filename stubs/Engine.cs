@@ -74,12 +74,12 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the named method with the argument, or with none where it takes none.</summary>
-		internal static bool Call(object target, string name, object arg, bool hasArg = false)
+		internal static bool Call(object target, string name, object arg)
 		{
-			MethodInfo m = hasArg ? Find(target.GetType(), name, true) : null;
+			MethodInfo m = arg != null ? Find(target.GetType(), name, true) : null;
 			Type wanted = m?.GetParameters()[0].ParameterType;
 			if (m != null && wanted.IsPrimitive && arg is IConvertible && !(arg is string)) arg = Convert.ChangeType(arg, wanted);
-			if (m != null && arg != null && !wanted.IsInstanceOfType(arg)) m = null;
+			if (m != null && !wanted.IsInstanceOfType(arg)) m = null;
 			object[] args = m != null ? new[] { arg } : null;
 			m ??= Find(target.GetType(), name, false);
 			if (m == null) return false;
@@ -94,7 +94,7 @@ namespace UnityEngine
 			if (go.activeInHierarchy)
 				foreach (GameObject g in broadcast ? Tree(go).Where(x => x.activeInHierarchy) : new[] { go })
 					foreach (Component c in g.components.ToList())
-						if (!c.destroyed && Call(c, name, arg, arg != null)) received = true;
+						if (!c.destroyed && Call(c, name, arg)) received = true;
 			if (!received && !quiet)
 				Console.Error.WriteLine((broadcast ? "BroadcastMessage " : "SendMessage ") + name + " has no receiver!");
 		}
