@@ -185,12 +185,12 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in scripts())
 					if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, message, null);
 			}
-			foreach (MonoBehaviour mb in scripts())
-				if (!mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start", null); }
 			var events = clipEvents;
 			clipEvents = new List<(GameObject, string)>();
 			foreach (var e in events)
 				if (e.target) Send(e.target, e.method, null, false);
+			foreach (MonoBehaviour mb in scripts())
+				if (!mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start", null); }
 			run("FixedUpdate");
 			foreach (Rigidbody2D body in Active().SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList()) body.Step();
 			run("Update");

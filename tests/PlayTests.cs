@@ -172,7 +172,8 @@ public class PlayTests : GameTest
 	[Fact]
 	public void EscapePausesARunUntilDismissedAndLeavingTheAppPausesToo()
 	{
-		StartRun("press Jump", "frames 2", "press Escape", "frames 1");
+		StartAtMenu();
+		Do("frames 1", "click GUI PlayNormal", "press Jump", "press Escape", "frames 1");
 		Assert.True(Shown("GUI/ExitUi/Exit"));
 		Assert.Equal(0, Time.timeScale);
 		Assert.False(Blob.controlsOn);
