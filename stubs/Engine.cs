@@ -180,17 +180,24 @@ namespace UnityEngine
 		{
 			Input.Next();
 			List<MonoBehaviour> scripts() => Active().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToList();
+			// Start comes just before a script's first update, also for one shown during this frame.
+			void start(MonoBehaviour mb)
+			{
+				if (!mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start", null); }
+			}
 			void run(string message)
 			{
 				foreach (MonoBehaviour mb in scripts())
+				{
+					start(mb);
 					if (!mb.destroyed && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, message, null);
+				}
 			}
 			var events = clipEvents;
 			clipEvents = new List<(GameObject, string)>();
 			foreach (var e in events)
 				if (e.target) Send(e.target, e.method, null, false);
-			foreach (MonoBehaviour mb in scripts())
-				if (!mb.started && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start", null); }
+			foreach (MonoBehaviour mb in scripts()) start(mb);
 			run("FixedUpdate");
 			foreach (Rigidbody2D body in Active().SelectMany(g => g.components.OfType<Rigidbody2D>()).ToList()) body.Step();
 			run("Update");

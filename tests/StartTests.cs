@@ -41,7 +41,8 @@ public class StartTests : GameTest
 	public void FirstStartRunsTheTutorialUntilItsEndZone()
 	{
 		Start();
-		Do("frames 2");
+		Do("press Escape", "frames 2");
+		Assert.True(Shown("GUI/ExitUi/Exit"));
 		Assert.False(Shown("GUI/Menu"));
 		Assert.True(Shown("GUI/GameUi"));
 		Assert.True(Blob.controlsOn);
