@@ -32,6 +32,7 @@ public class CameraFollow : MonoBehaviour {
 	bool traverseTriggered;
 	Vector3 camPos;
 	float origPosX;
+	float origPosY;
 	bool inVent;
 	int traverseDestination;
 
@@ -142,7 +143,7 @@ public class CameraFollow : MonoBehaviour {
 		} else if (shakeTimer > 0) {
 			Vector2 xy = Random.insideUnitCircle * shakeAmount;
 			if (target.position.y > lowerBound) {
-				transform.position = new Vector3 (origPosX + xy.x, transform.position.y + xy.y + yAxisOffset, -10);
+				transform.position = new Vector3 (origPosX + xy.x, origPosY + xy.y, -10);
 			} else {
 				transform.position = new Vector3 (origPosX + xy.x, lowerBound, -10);
 			}
@@ -169,6 +170,7 @@ public class CameraFollow : MonoBehaviour {
 		} else {
 			if (shakeTimer <= 0) {
 				origPosX = transform.position.x;
+				origPosY = transform.position.y;
 				shakeAmount = shakePwr;
 				shakeTimer = shakeDur;
 			}

@@ -30,7 +30,7 @@ public class CoinCollect : MonoBehaviour {
 			anim.SetTrigger ("collect");
 			// blingEffect must be given through SetBlingEffect before a pickup.
 			Instantiate(blingEffect,new Vector3(transform.position.x,transform.position.y,-1.2f),Quaternion.Euler(0,0,0));
-			gameManager.BroadcastMessage ("AddCoin");
+			gameManager.BroadcastMessage ("AddCoin", multiplier);
 			MasterAudio.PlaySound3DAtTransform("soundpick");
 			GetComponent<CircleCollider2D>().enabled = false;
 		}

@@ -39,7 +39,7 @@ public class LaserScript : MonoBehaviour
         else
         {
             // Turn on laser timer and wait for the animation to end
-            if (!laseron && laserCurCd <= 0 && !laserStarted)
+            if (!laseron && laserCurCd <= 0 && !laserStarted && !disabled)
             {              
                 laserCurCd = lasercd;
                 laserStarted = true;
@@ -65,7 +65,7 @@ public class LaserScript : MonoBehaviour
 
     #region Turn laser off and on
     /// <summary>
-    /// Enable and Disable bypass the timers; the disabled flag is not read by Update here.
+    /// Enable and Disable bypass the timers; while disabled, Update starts no new cycle.
     /// </summary>
     public void Enable()
     {

@@ -191,6 +191,7 @@ public class Manager : MonoBehaviour {
 	/// Activates the heart power up, will make the player immune
 	/// </summary>
 	public void ActivateHeartPowerUp(){
+		EndOtherPowerUp (1);
 		activePowerUp = 1;
 		MasterAudio.PlaySound3DAtTransform ("powerup", null, 1, null, 0f, null);
 		Time.timeScale = 0.666f;
@@ -207,6 +208,7 @@ public class Manager : MonoBehaviour {
 	/// Activates the coin power up, will increase the amount of coins received
 	/// </summary>
 	public void ActivateCoinPowerup(){
+		EndOtherPowerUp (2);
 		activePowerUp = 2; 
 		MasterAudio.PlaySound3DAtTransform ("powerup", null, 1, null, 0f, null); 
 		Time.timeScale = 0.666f;
@@ -220,6 +222,7 @@ public class Manager : MonoBehaviour {
 	/// Activates the slow motion power. Which will slow down time
 	/// </summary>
 	public void ActivateSlowMotion(){
+		EndOtherPowerUp (3);
 		GameObject.Find ("Main Camera").transform.Find ("SlowmoEffect").gameObject.SetActive (true);
 		GameObject.Find ("char").transform.Find ("SlowEffect").gameObject.SetActive (true);
 		MasterAudio.PlaySound3DAtTransform("powerup", null, 1, null, 0f, null);
@@ -232,6 +235,16 @@ public class Manager : MonoBehaviour {
 
 	}
 	#endregion
+
+	/// <summary>
+	/// Runs the deactivation of another powerup that is still running, so its effects end before the new one starts
+	/// </summary>
+	private void EndOtherPowerUp(int powerUp){
+		while (!reset && activePowerUp != powerUp) {
+			powerupTimer = 0;
+			Update ();
+		}
+	}
 
 	private GameObject[] GetTraps(){
 		return GameObject.FindGameObjectsWithTag ("Trap");

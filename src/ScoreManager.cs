@@ -47,8 +47,8 @@ public class ScoreManager : MonoBehaviour {
 		startHeight = height;
 	}
 
-	public void AddCoin(){
-		int coins = PlayerPrefs.GetInt ("totalCoins", 0) + (coinSpecial ? 2 : 1);
+	public void AddCoin(int amount){
+		int coins = PlayerPrefs.GetInt ("totalCoins", 0) + amount * (coinSpecial ? 2 : 1);
 		GameSaveManager.AddSaveData (true, "totalCoins", "" + coins);
 		GameObject.Find ("GameUi").transform.Find ("Coins").GetComponent<Text> ().text = "" + coins;
 	}

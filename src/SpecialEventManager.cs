@@ -7,6 +7,7 @@ public class SpecialEventManager : MonoBehaviour {
 	private float spawnchance;
 
 	public float chanceFactor;
+	private float baseChanceFactor;
 	public int eventMinDuration;
 	public int eventMaxDuration;
 
@@ -19,6 +20,7 @@ public class SpecialEventManager : MonoBehaviour {
 	void Start () {
 		terrainSpawner = GameObject.Find ("Terrain Spawner");
 		blob = GameObject.Find ("char");
+		baseChanceFactor = chanceFactor;
 	}
 
 	void Update () {
@@ -49,6 +51,7 @@ public class SpecialEventManager : MonoBehaviour {
 	public void EndEvent(){
 		lastSpawn = travelled;
 		spawnchance = 0;
+		chanceFactor = baseChanceFactor;
 		ongoing = false;
 	}
 }

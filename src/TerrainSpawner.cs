@@ -388,13 +388,14 @@ public class TerrainSpawner : MonoBehaviour {
 					difficulty = 0;
 				}
 
-				// Numbers are drawn here even when a queued block spawns instead, and
-				// spawnedBlockType still takes the drawn type.
+				// Numbers are drawn here even when a queued block spawns instead; a queued block
+				// counts as BB, so a block entering from the bottom follows it.
 				int randomBlockType = availableBlockTypesToSpawnNext[spawnedBlockType][random.Next(0, availableBlockTypesToSpawnNext[spawnedBlockType].Length)];
 				int spawnRandom = random.Next (0, blocksEntryAndExit [difficulty][randomBlockType].Length);
 				spawnedBlocks = spawnedBlocks + "," + spawnRandom;
+				bool queued = blockQueue.Count > 0;
 				SpawnTerrain (difficulty, randomBlockType, spawnRandom, blocksEntryAndExit); 
-				spawnedBlockType = randomBlockType;
+				spawnedBlockType = queued ? 0 : randomBlockType;
 			}
 		}
 	}

@@ -22,13 +22,15 @@ public class PlayTests : GameTest
 	{
 		StartQuiet();
 		Spawn("Blocks/EasyBB1");
-		string shown = Do("frames 1", "touch \"EasyBB1(Clone)/TimePowerup\"", "frames 2");
+		float camera = Obj("Main Camera").transform.position.y;
+		string shown = Do("press Jump", "frames 15", "touch \"EasyBB1(Clone)/TimePowerup\"", "frames 2");
 		Assert.Contains("sound powerup", shown);
 		Assert.Contains("anim EasyBB1(Clone)/TimePowerup: Pickup", shown);
 		Assert.Null(Obj("EasyBB1(Clone)").transform.Find("TimePowerup"));
 		Assert.Equal(0.5f, Time.timeScale);
 		Assert.True(Get<CameraFollow>("Main Camera").shakeTimer > 0);
 		Do("frames 500");
+		Assert.InRange(Obj("Main Camera").transform.position.y, camera - 0.1f, camera + 0.1f);
 		Assert.InRange(Time.timeScale, 0.6f, 0.9f);
 		Assert.True(Shown("Main Camera/SlowmoEffect") && Shown("char/SlowEffect"));
 		Do("frames 40");
@@ -62,6 +64,8 @@ public class PlayTests : GameTest
 		Assert.False(Shown("char/CoinEffect"));
 		Do("frames 1", "click Gamemanager SpawnCoinsInNewBlock 3", "touch \"CoinHolder(Clone)/coin\"");
 		Assert.Equal(3, PlayerPrefs.GetInt("totalCoins"));
+		Do("click Gamemanager ActivateCoinPowerup", "click Gamemanager ActivateSlowMotion");
+		Assert.False(Shown("char/CoinEffect"));
 	}
 
 	[Fact]
@@ -120,6 +124,7 @@ public class PlayTests : GameTest
 		Do("touch \"EasyBL1(Clone)/Laser\"", "part \"EasyBL1(Clone)/Laser\"");
 		Assert.True(Blob.controlsOn);
 		Assert.Contains("Laserend", Do("click \"EasyBL1(Clone)/Laser\" Enable", "frames 1", "click \"EasyBL1(Clone)/Laser\" Disable"));
+		Assert.DoesNotContain("Laserstart", Do("frames 200"));
 		Do("click \"EasyBL1(Clone)/Laser\" Enable", "frames 1", "touch \"EasyBL1(Clone)/Laser\"");
 		Assert.False(Blob.controlsOn);
 	}
@@ -146,7 +151,11 @@ public class PlayTests : GameTest
 	[Fact]
 	public void VentEventCarriesTheBlobThroughItsShaft()
 	{
-		StartRun("click \"Terrain Spawner\" BeginSpecial 0,4", "press Jump", "frames 300", "click Gamemanager ActivateHeartPowerUp");
+		StartRun();
+		var events = Get<SpecialEventManager>("Gamemanager");
+		events.eventMaxDuration = 4;
+		SetField(events, "spawnchance", 1000f);
+		Do("click Gamemanager TrySpecialEventStart", "press Jump", "frames 300", "click Gamemanager ActivateHeartPowerUp");
 		Assert.Equal(new[] { "SpecialVentStart1(Clone)", "SpecialVentStart2(Clone)", "SpecialVent1(Clone)", "SpecialVent1(Clone)", "SpecialVentEnd1(Clone)", "SpecialVentEnd2(Clone)" }, Clones("Special"));
 		var body = Get<Rigidbody2D>("char");
 		Do("touch \"SpecialVentStart1(Clone)\"");
@@ -167,6 +176,7 @@ public class PlayTests : GameTest
 		Assert.True(Blob.controlsOn && !Shown("Main Camera/Airflow"));
 		Assert.Equal(18, body.velocity.y, 3);
 		Assert.Contains("coin: ending", shown);
+		Assert.Equal(2, events.chanceFactor);
 	}
 
 	[Fact]

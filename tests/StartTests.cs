@@ -41,6 +41,7 @@ public class StartTests : GameTest
 	public void FirstStartRunsTheTutorialUntilItsEndZone()
 	{
 		Start();
+		SetField(Get<TerrainSpawner>("Terrain Spawner"), "random", new System.Random(6)); // draws a side exit for the last tutorial block
 		Do("press Escape", "frames 2");
 		Assert.True(Shown("GUI/ExitUi/Exit"));
 		Assert.False(Shown("GUI/Menu"));
@@ -50,6 +51,7 @@ public class StartTests : GameTest
 		Assert.Equal(new[] { "Tutorial1(Clone)" }, Clones("1(Clone)"));
 		Do("press Jump", "frames 200");
 		Assert.Equal(new[] { "Tutorial1(Clone)", "Tutorial2(Clone)", "Tutorial3(Clone)" }, Clones("Tutorial"));
+		Assert.Matches("^(Easy|Medium|Hard)B", Clones("1(Clone)").First(n => !n.StartsWith("Tutorial")));
 		float zone = Obj("Tutorial3(Clone)/EndZone").transform.position.y;
 		Do("touch \"Tutorial3(Clone)/EndZone\"", "frames 2");
 		Assert.Equal(1, PlayerPrefs.GetInt("TutorialCleared"));
