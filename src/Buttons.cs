@@ -117,8 +117,7 @@ public class Buttons : MonoBehaviour {
         MenuAnim.SetTrigger("close");
         professor.GetComponent<Animator>().SetTrigger("PositionClose");
         // The daily screen opens with a score of 0.
-        int score=0;
-        GameObject.Find("DailyScreen").BroadcastMessage("SetScore",(int)score);
+        GameObject.Find("DailyScreen").BroadcastMessage("SetScore",0);
         // GameObject.Find only returns active objects, while transform.Find under GUI also reaches
         // an inactive DailyScreen.
         GameObject.Find("GUI").transform.Find("DailyScreen").gameObject.BroadcastMessage("Trigger");

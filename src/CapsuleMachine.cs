@@ -7,7 +7,7 @@ public class CapsuleMachine : MonoBehaviour {
 	/// Called by the camera on its way to the machine: a capsule appears in it.
 	/// </summary>
 	public void ForceSpawnCapsule(){
-		GameObject spawned = (GameObject)Instantiate (capsule, transform.position, Quaternion.Euler (0, 0, 0));
+		GameObject spawned = Instantiate (capsule, transform.position, Quaternion.Euler (0, 0, 0));
 		spawned.transform.parent = transform;
 	}
 }

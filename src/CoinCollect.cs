@@ -11,7 +11,6 @@ public class CoinCollect : MonoBehaviour {
 	void Awake()
 	{
 		anim = this.GetComponent<Animator>();
-        GameObject player = GameObject.FindGameObjectWithTag("Player");
         gameManager = GameObject.FindGameObjectWithTag ("Gamemanager");
     }
 

@@ -77,7 +77,7 @@ public class ScoreManager : MonoBehaviour {
 	}
 
 	void SpawnCoin(float x, float height, bool special){
-		GameObject holder = (GameObject)Instantiate (coinHolder, new Vector3 (x, height, 0), Quaternion.Euler (0, 0, 0));
+		GameObject holder = Instantiate (coinHolder, new Vector3 (x, height, 0), Quaternion.Euler (0, 0, 0));
 		CoinSpawnScript coins = holder.GetComponent<CoinSpawnScript> ();
 		// The coin is inactive until spawned, and inactive objects get no messages, so it spawns first
 		coins.Spawn (special);

@@ -86,7 +86,6 @@ public class TerrainSpawner : MonoBehaviour {
 		cam = GameObject.Find ("Main Camera");
 		gameManager = GameObject.Find ("Gamemanager");
 
-		Resources res = new Resources ();
 		GameObject[] blocksAll = Resources.LoadAll<GameObject> ("Blocks");
 
 		ArrayList[] easyBlocksBB = {

@@ -49,7 +49,7 @@ public class Turret : MonoBehaviour {
 	/// the turret.
 	/// </summary>
 	public void Shoot(){
-		GameObject go = Instantiate (bullet, new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z-0.2F), Quaternion.Euler (0, 0, 0)) as GameObject;
+		GameObject go = Instantiate (bullet, new Vector3 (this.transform.position.x, this.transform.position.y, this.transform.position.z-0.2F), Quaternion.Euler (0, 0, 0));
 		go.GetComponent<BulletScript> ().minArc = bulletMinArc;
 		go.GetComponent<BulletScript> ().maxArc = bulletMaxArc;
 		go.BroadcastMessage ("Fire");
