@@ -88,17 +88,17 @@ public class TerrainSpawner : MonoBehaviour {
 
 		GameObject[] blocksAll = Resources.LoadAll<GameObject> ("Blocks");
 
-		ArrayList[] easyBlocksBB = {
+		ArrayList[] easyBlocks = {
 			new ArrayList(),new ArrayList(),new ArrayList(),
 			new ArrayList(),new ArrayList(),new ArrayList(),
 			new ArrayList(),new ArrayList(),new ArrayList()
 		};
-		ArrayList[] mediumBlocksBB = {
+		ArrayList[] mediumBlocks = {
 			new ArrayList(),new ArrayList(),new ArrayList(),
 			new ArrayList(),new ArrayList(),new ArrayList(),
 			new ArrayList(),new ArrayList(),new ArrayList()
 		};
-		ArrayList[] hardBlocksBB = {
+		ArrayList[] hardBlocks = {
 			new ArrayList(),new ArrayList(),new ArrayList(),
 			new ArrayList(),new ArrayList(),new ArrayList(),
 			new ArrayList(),new ArrayList(),new ArrayList()
@@ -111,115 +111,115 @@ public class TerrainSpawner : MonoBehaviour {
 		// slot 0 (BB). Easy is tested first, so a name holding several of these words goes to the
 		// first match.
 		for(int i = 0;i<blocksAll.Length;i++){
-			String blockType = blocksAll[i].name;
-			if(blockType.Contains("Easy")){
-				switch (blockType.Substring(4,2)) {
+			String blockName = blocksAll[i].name;
+			if(blockName.Contains("Easy")){
+				switch (blockName.Substring(4,2)) {
 				case "BB":
-					easyBlocksBB[0].Add(blocksAll[i]);
+					easyBlocks[0].Add(blocksAll[i]);
 					break;
 				case "BR":
-					easyBlocksBB[1].Add(blocksAll[i]);
+					easyBlocks[1].Add(blocksAll[i]);
 					break;
 				case "BL":
-					easyBlocksBB[2].Add(blocksAll[i]);
+					easyBlocks[2].Add(blocksAll[i]);
 					break;
 				case "LL":
-					easyBlocksBB[3].Add(blocksAll[i]);
+					easyBlocks[3].Add(blocksAll[i]);
 					break;
 				case "LR":
-					easyBlocksBB[4].Add(blocksAll[i]);
+					easyBlocks[4].Add(blocksAll[i]);
 					break;
 				case "LB":
-					easyBlocksBB[5].Add(blocksAll[i]);
+					easyBlocks[5].Add(blocksAll[i]);
 					break;
 				case "RR":
-					easyBlocksBB[6].Add(blocksAll[i]);
+					easyBlocks[6].Add(blocksAll[i]);
 					break;
 				case "RL":
-					easyBlocksBB[7].Add(blocksAll[i]);
+					easyBlocks[7].Add(blocksAll[i]);
 					break;
 				case "RB":
-					easyBlocksBB[8].Add(blocksAll[i]);
+					easyBlocks[8].Add(blocksAll[i]);
 					break;
 				default:
-					easyBlocksBB[0].Add(blocksAll[i]);
+					easyBlocks[0].Add(blocksAll[i]);
 					break;
 				}
-			}else if(blockType.Contains("Medium")){
-				switch (blockType.Substring(6,2) ) {
+			}else if(blockName.Contains("Medium")){
+				switch (blockName.Substring(6,2) ) {
 				case "BB":
-					mediumBlocksBB[0].Add(blocksAll[i]);
+					mediumBlocks[0].Add(blocksAll[i]);
 					break;
 				case "BR":
-					mediumBlocksBB[1].Add(blocksAll[i]);
+					mediumBlocks[1].Add(blocksAll[i]);
 					break;
 				case "BL":
-					mediumBlocksBB[2].Add(blocksAll[i]);
+					mediumBlocks[2].Add(blocksAll[i]);
 					break;
 				case "LL":
-					mediumBlocksBB[3].Add(blocksAll[i]);
+					mediumBlocks[3].Add(blocksAll[i]);
 					break;
 				case "LR":
-					mediumBlocksBB[4].Add(blocksAll[i]);
+					mediumBlocks[4].Add(blocksAll[i]);
 					break;
 				case "LB":
-					mediumBlocksBB[5].Add(blocksAll[i]);
+					mediumBlocks[5].Add(blocksAll[i]);
 					break;
 				case "RR":
-					mediumBlocksBB[6].Add(blocksAll[i]);
+					mediumBlocks[6].Add(blocksAll[i]);
 					break;
 				case "RL":
-					mediumBlocksBB[7].Add(blocksAll[i]);
+					mediumBlocks[7].Add(blocksAll[i]);
 					break;
 				case "RB":
-					mediumBlocksBB[8].Add(blocksAll[i]);
+					mediumBlocks[8].Add(blocksAll[i]);
 					break;
 				default:
-					mediumBlocksBB[0].Add(blocksAll[i]);
+					mediumBlocks[0].Add(blocksAll[i]);
 					break;
 				}
-			}else if(blockType.Contains("Hard")){
-				switch (blockType.Substring(4,2)) {
+			}else if(blockName.Contains("Hard")){
+				switch (blockName.Substring(4,2)) {
 				case "BB":
-					hardBlocksBB[0].Add(blocksAll[i]);
+					hardBlocks[0].Add(blocksAll[i]);
 					break;
 				case "BR":
-					hardBlocksBB[1].Add(blocksAll[i]);
+					hardBlocks[1].Add(blocksAll[i]);
 					break;
 				case "BL":
-					hardBlocksBB[2].Add(blocksAll[i]);
+					hardBlocks[2].Add(blocksAll[i]);
 					break;
 				case "LL":
-					hardBlocksBB[3].Add(blocksAll[i]);
+					hardBlocks[3].Add(blocksAll[i]);
 					break;
 				case "LR":
-					hardBlocksBB[4].Add(blocksAll[i]);
+					hardBlocks[4].Add(blocksAll[i]);
 					break;
 				case "LB":
-					hardBlocksBB[5].Add(blocksAll[i]);
+					hardBlocks[5].Add(blocksAll[i]);
 					break;
 				case "RR":
-					hardBlocksBB[6].Add(blocksAll[i]);
+					hardBlocks[6].Add(blocksAll[i]);
 					break;
 				case "RL":
-					hardBlocksBB[7].Add(blocksAll[i]);
+					hardBlocks[7].Add(blocksAll[i]);
 					break;
 				case "RB":
-					hardBlocksBB[8].Add(blocksAll[i]);
+					hardBlocks[8].Add(blocksAll[i]);
 					break;
 				default:
-					hardBlocksBB[0].Add(blocksAll[i]);
+					hardBlocks[0].Add(blocksAll[i]);
 					break;
 				}
-			}else if(blockType.Contains("Special")){
+			}else if(blockName.Contains("Special")){
 				specialBlocksArray.Add(blocksAll[i]);
 			}
 		}
 
 		blocksEntryAndExit [0] = new GameObject[9][];
 		for (int y = 0; y < 9; y++) {
-			blocksEntryAndExit[0][y] = new GameObject[easyBlocksBB[y].Count];
-			object[] temp = easyBlocksBB[y].ToArray ();
+			blocksEntryAndExit[0][y] = new GameObject[easyBlocks[y].Count];
+			object[] temp = easyBlocks[y].ToArray ();
 			if (temp.Length > 0) {
 				for (int k = 0; k < temp.Length; k++) {
 					blocksEntryAndExit[0][y][k] = (GameObject)temp[k];
@@ -227,15 +227,15 @@ public class TerrainSpawner : MonoBehaviour {
 			}
 		}
 
-		blocks [0] = new GameObject[easyBlocksBB [0].Count];
-		for (int k = 0; k < easyBlocksBB[0].Count; k++) {
-			blocks[0][k] = (GameObject)easyBlocksBB[0].ToArray()[k];
+		blocks [0] = new GameObject[easyBlocks [0].Count];
+		for (int k = 0; k < easyBlocks[0].Count; k++) {
+			blocks[0][k] = (GameObject)easyBlocks[0].ToArray()[k];
 		}
 
 		blocksEntryAndExit [1] = new GameObject[9][];
 		for (int y = 0; y < 9; y++) {
-			blocksEntryAndExit[1][y] = new GameObject[mediumBlocksBB[y].Count];
-			object[] temp = mediumBlocksBB[y].ToArray ();
+			blocksEntryAndExit[1][y] = new GameObject[mediumBlocks[y].Count];
+			object[] temp = mediumBlocks[y].ToArray ();
 			if (temp.Length > 0) {
 				for (int k = 0; k < temp.Length; k++) {
 					blocksEntryAndExit[1][y][k] = (GameObject)temp[k];
@@ -243,15 +243,15 @@ public class TerrainSpawner : MonoBehaviour {
 			}
 		}
 
-		blocks [1] = new GameObject[mediumBlocksBB [0].Count];
-		for (int k = 0; k < mediumBlocksBB[0].Count; k++) {
-			blocks[1][k] = (GameObject)mediumBlocksBB[0].ToArray()[k];
+		blocks [1] = new GameObject[mediumBlocks [0].Count];
+		for (int k = 0; k < mediumBlocks[0].Count; k++) {
+			blocks[1][k] = (GameObject)mediumBlocks[0].ToArray()[k];
 		}
 
 		blocksEntryAndExit [2] = new GameObject[9][];
 		for (int y = 0; y < 9; y++) {
-			blocksEntryAndExit[2][y] = new GameObject[hardBlocksBB[y].Count];
-			object[] temp = hardBlocksBB[y].ToArray ();
+			blocksEntryAndExit[2][y] = new GameObject[hardBlocks[y].Count];
+			object[] temp = hardBlocks[y].ToArray ();
 			if (temp.Length > 0) {
 				for (int k = 0; k < temp.Length; k++) {
 					blocksEntryAndExit[2][y][k] = (GameObject)temp[k];
@@ -259,9 +259,9 @@ public class TerrainSpawner : MonoBehaviour {
 			}
 		}
 
-		blocks [2] = new GameObject[hardBlocksBB [0].Count];
-		for (int k = 0; k < hardBlocksBB[0].Count; k++) {
-			blocks[2][k] = (GameObject)hardBlocksBB[0].ToArray()[k];
+		blocks [2] = new GameObject[hardBlocks [0].Count];
+		for (int k = 0; k < hardBlocks[0].Count; k++) {
+			blocks[2][k] = (GameObject)hardBlocks[0].ToArray()[k];
 		}
 
 		// Group key is the name after its first six characters with digits removed, so numbered
@@ -299,15 +299,15 @@ public class TerrainSpawner : MonoBehaviour {
 		// Slot 0 holds exit transitions and slot 1 entry ones.
 		ventTransitions [0] = specialBlocks [0] [specialNames.FindIndex (x => x.Contains ("End"))];
 		ventTransitions [1] = specialBlocks [0] [specialNames.FindIndex (x => x.Contains ("Start"))];
-		List<int> indecesToRemoveFromSpecialBlocksEntryAndBlocks = new List<int> ();
-		indecesToRemoveFromSpecialBlocksEntryAndBlocks.Add (specialNames.FindIndex (x => x.Contains ("End")));
-		indecesToRemoveFromSpecialBlocksEntryAndBlocks.Add (specialNames.FindIndex (x => x.Contains ("Start")));
-		foreach (int item in indecesToRemoveFromSpecialBlocksEntryAndBlocks) {
+		List<int> transitionIndices = new List<int> ();
+		transitionIndices.Add (specialNames.FindIndex (x => x.Contains ("End")));
+		transitionIndices.Add (specialNames.FindIndex (x => x.Contains ("Start")));
+		foreach (int item in transitionIndices) {
 			specialBlocks [0] [item] = null;
 		}
 
 		// Drops both transition groups so specialID indexes only event groups.
-		GameObject[][] blocksTemp = new GameObject[specialBlocks [0].Length - indecesToRemoveFromSpecialBlocksEntryAndBlocks.Count][];
+		GameObject[][] blocksTemp = new GameObject[specialBlocks [0].Length - transitionIndices.Count][];
 		int z = 0;
 		for (int y = 0; y < specialBlocks[0].Length; y++) {
 			if (specialBlocks [0] [y] != null) {
@@ -488,8 +488,8 @@ public class TerrainSpawner : MonoBehaviour {
 	public void BeginSpawning(bool seeded){
 		if (seeded) {
 			DateTime time = DateChecker.GetNetworkTime ();
-			float line = time.Year / (time.Day + (time.Month * 32f));
-			seed = (int)(line * 1000);
+			float ratio = time.Year / (time.Day + (time.Month * 32f));
+			seed = (int)(ratio * 1000);
 			random = new System.Random (seed);
 		}
 		isDaily = seeded;
